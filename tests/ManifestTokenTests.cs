@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Entity.Core;
 using Lorsafen.Oracle.Entity;
 using Lorsafen.Oracle.Entity.Common.Entity;
 using Lorsafen.Oracle.Entity.OracleClient;
@@ -11,6 +12,15 @@ namespace Backend.Tests
     public class ManifestTokenTests
     {
         [Fact]
+        public void ProviderServicesAnswerTheTokenAndCloseWhatTheyOpened()
+        {
+            DbOracleConnection connection = new DbOracleConnection("Data Source=orcl;Server Version=10.2.0.4.0");
+
+            Assert.Equal("Ora10g", DbOracleProviderServices.Instance.GetProviderManifestToken(connection));
+            Assert.Equal(ConnectionState.Closed, connection.State);
+        }
+
+        [Fact]
         public void AnOpenConnectionStaysOpen()
         {
             DbOracleConnection connection = new DbOracleConnection("Server Version=11.2.0.1.0");
@@ -18,6 +28,16 @@ namespace Backend.Tests
 
             Assert.Equal("11.2.0.1.0", new StoreVersion(connection).Version);
             Assert.Equal(ConnectionState.Open, connection.State);
+        }
+
+        [Fact]
+        public void ServersBefore92AreRefused()
+        {
+            DbOracleConnection connection = new DbOracleConnection("Server Version=9.0.1.0.0");
+
+            ProviderIncompatibleException refusal = Assert.Throws<ProviderIncompatibleException>(
+                () => DbOracleProviderServices.Instance.GetProviderManifestToken(connection));
+            Assert.Equal(Strings.ProviderVersionNotSupported, refusal.Message);
         }
 
         [Theory]
