@@ -43,7 +43,8 @@ namespace Example
                 }
                 catch (ProviderIncompatibleException e)
                 {
-                    Console.WriteLine("Refused: " + e.Message);
+                    // Entity Framework wraps the provider's own exceptions, except its refusal.
+                    Console.WriteLine("Refused: " + (e.InnerException ?? e).Message);
                     return 1;
                 }
 
