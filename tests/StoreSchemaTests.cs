@@ -10,7 +10,7 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>
-    /// The provider is found through this project's App.config, as in an application.
+    /// The provider is found through the App.config that this project shares with the example.
     /// </summary>
     public class StoreSchemaTests
     {
