@@ -12,14 +12,14 @@ namespace Lorsafen.Oracle.Entity.Common.Entity
     internal class SqlWriter : StringWriter
     {
         private int _indent;
-        private bool _proceed;
+        private bool _atLineStart;
 
         public SqlWriter(StringBuilder builder)
             : base(builder, CultureInfo.InvariantCulture)
         {
             // Only a positive Indent writes tabs, so both -1 and 0 leave lines unindented.
             _indent = -1;
-            _proceed = true;
+            _atLineStart = true;
         }
 
         internal int Indent
@@ -36,17 +36,17 @@ namespace Lorsafen.Oracle.Entity.Common.Entity
             if (Environment.NewLine == value)
             {
                 base.WriteLine();
-                _proceed = true;
+                _atLineStart = true;
             }
             else
             {
-                if (_proceed)
+                if (_atLineStart)
                 {
                     if (_indent > 0)
                     {
                         base.Write(new String('\t', _indent));
                     }
-                    _proceed = false;
+                    _atLineStart = false;
                 }
                 base.Write(value);
             }
@@ -55,7 +55,7 @@ namespace Lorsafen.Oracle.Entity.Common.Entity
         public override void WriteLine()
         {
             base.WriteLine();
-            _proceed = true;
+            _atLineStart = true;
         }
     }
 }

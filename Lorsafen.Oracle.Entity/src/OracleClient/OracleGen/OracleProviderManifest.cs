@@ -99,7 +99,7 @@ namespace Lorsafen.Oracle.Entity.OracleClient.OracleGen
 
             // Lowercased with the invariant culture so "VARCHAR2" and "varchar2" both match the
             // lowercase keys and case labels, whatever the current culture is.
-            string storeTypeName = storeType.EdmType.Name.ToLowerInvariant(); ;
+            string storeTypeName = storeType.EdmType.Name.ToLowerInvariant();
 
             if (!StoreTypeNameToEdmPrimitiveType.ContainsKey(storeTypeName))
             {
@@ -325,8 +325,7 @@ namespace Lorsafen.Oracle.Entity.OracleClient.OracleGen
 
             // The resource is read from the executing assembly, i.e. this provider. The resource
             // name doubles as the reader's base URI.
-            XmlReader reader = XmlReader.Create(Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName), null, resourceName);
-            return reader;
+            return XmlReader.Create(Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName), null, resourceName);
         }
         #endregion
     }
